@@ -170,7 +170,6 @@ namespace Microsoft.Office.Interop.Excel
 
         public object NumberFormatLocal
         {
-            get { return sheet.FormatOf(Column); }
             set { sheet.SetFormat(Column, LastColumn, value); }
         }
     }
