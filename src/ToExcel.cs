@@ -125,7 +125,7 @@ namespace ToExcel
 
             // The workbook is saved after it is shown to the user, and it stays open and visible
             // after saving.
-            excelApp.ActiveWorkbook.SaveAs(@"c:\MES Docs\MES Export\" + tmpFileName, Excel.XlSaveAsAccessMode.xlNoChange, null, null, false, false, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null);
+            excelApp.ActiveWorkbook.SaveAs(@"c:\MES Docs\MES Export\" + tmpFileName, Excel.XlFileFormat.xlWorkbookNormal, null, null, false, false, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null);
 
             GC.Collect();
         }
@@ -243,7 +243,7 @@ namespace ToExcel
 
             tmpFileName = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss.fff") + ".xls";
 
-            excelApp.ActiveWorkbook.SaveAs(@"c:\MES Docs\MES Export\" + tmpFileName, Excel.XlSaveAsAccessMode.xlNoChange, null, null, false, false, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null);
+            excelApp.ActiveWorkbook.SaveAs(@"c:\MES Docs\MES Export\" + tmpFileName, Excel.XlFileFormat.xlWorkbookNormal, null, null, false, false, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null);
 
             GC.Collect();
             #endregion

@@ -14,6 +14,11 @@ namespace Microsoft.Office.Interop.Excel
         xlNoChange = 1
     }
 
+    public enum XlFileFormat
+    {
+        xlWorkbookNormal = -4143
+    }
+
     public interface Application
     {
         Application Application { get; }
@@ -67,6 +72,9 @@ namespace Microsoft.Office.Interop.Excel
             object ReadOnlyRecommended, object CreateBackup, XlSaveAsAccessMode AccessMode,
             object ConflictResolution, object AddToMru, object TextCodepage, object TextVisualLayout)
         {
+            // Like Excel, the save fails on a value that is not a file format it knows.
+            if (!Enum.IsDefined(typeof(XlFileFormat), Convert.ToInt32(FileFormat)))
+                throw new ArgumentException("Unknown file format: " + FileFormat, "FileFormat");
             List<string> lines = new List<string>();
             foreach (List<object> row in FirstSheet.Rows)
                 lines.Add(string.Join("\t", row.ConvertAll(Convert.ToString)));
