@@ -36,18 +36,18 @@ namespace ToExcel
             try
             {
                 #region Headers Writhing...
-                String strHeaderPipeDelm = "";
+                String strHeaderTabDelm = "";
 
                 for (int i = 0; i < pGrid.ColumnCount; i++)
                 {
                     if (i > 0)
                     {
-                        strHeaderPipeDelm += Convert.ToChar(9);
+                        strHeaderTabDelm += Convert.ToChar(9);
                     }
-                    strHeaderPipeDelm += pGrid.Columns[i].HeaderText;
+                    strHeaderTabDelm += pGrid.Columns[i].HeaderText;
                 }
 
-                tmpWriteText.WriteLine(strHeaderPipeDelm);
+                tmpWriteText.WriteLine(strHeaderTabDelm);
                 #endregion
 
                 #region Each Data Writhing...
@@ -56,20 +56,20 @@ namespace ToExcel
                 // row is exported as an empty line.
                 for (int i = 0; i < pGrid.Rows.Count; i++)
                 {
-                    String strDataPipeDelm = "";
+                    String strDataTabDelm = "";
 
                     for (int j = 0; j < pGrid.Columns.Count; j++)
                     {
                         if (j > 0)
                         {
-                            strDataPipeDelm += Convert.ToChar(9);
+                            strDataTabDelm += Convert.ToChar(9);
                         }
 			// A null cell becomes an empty string. A tab or line break inside a value splits it
 			// across extra cells or rows when pasted.
-			strDataPipeDelm += Convert.ToString(pGrid.Rows[i].Cells[j].Value);
+			strDataTabDelm += Convert.ToString(pGrid.Rows[i].Cells[j].Value);
                     }
 
-                    tmpWriteText.WriteLine(strDataPipeDelm);
+                    tmpWriteText.WriteLine(strDataTabDelm);
                 }
 
                 #endregion
@@ -159,36 +159,36 @@ namespace ToExcel
             try
             {
                 #region Headers Writhing...
-                String strHeaderPipeDelm = "";
+                String strHeaderTabDelm = "";
 
                 for (int i = 0; i < pGrid.ColumnCount; i++)
                 {
                     if (i > 0)
                     {
-                        strHeaderPipeDelm += Convert.ToChar(9);
+                        strHeaderTabDelm += Convert.ToChar(9);
                     }
-                    strHeaderPipeDelm += pGrid.Columns[i].HeaderText;
+                    strHeaderTabDelm += pGrid.Columns[i].HeaderText;
                 }
 
-                tmpWriteText.WriteLine(strHeaderPipeDelm);
+                tmpWriteText.WriteLine(strHeaderTabDelm);
                 #endregion
 
                 #region Each Data Writhing...
 
                 for (int i = 0; i < pGrid.Rows.Count; i++)
                 {
-                    String strDataPipeDelm = "";
+                    String strDataTabDelm = "";
 
                     for (int j = 0; j < pGrid.Columns.Count; j++)
                     {
                         if (j > 0)
                         {
-                            strDataPipeDelm += Convert.ToChar(9);
+                            strDataTabDelm += Convert.ToChar(9);
                         }
-                        strDataPipeDelm += Convert.ToString(pGrid.Rows[i].Cells[j].Value);
+                        strDataTabDelm += Convert.ToString(pGrid.Rows[i].Cells[j].Value);
                     }
 
-                    tmpWriteText.WriteLine(strDataPipeDelm);
+                    tmpWriteText.WriteLine(strDataTabDelm);
                 }
 
                 #endregion
