@@ -75,7 +75,7 @@ namespace ToExcel
                 // Cells are joined without escaping, so a value containing a tab or newline shifts
                 // columns or splits rows in the output. Every kept cell, the last included, is
                 // followed by a tab, and each row ends with "\n".
-                return sContent.Replace("&nbsp;", "").ToString();
+                return sContent.Replace("&nbsp;", "");
             }
             catch (Exception )
             {
@@ -166,7 +166,7 @@ namespace ToExcel
                     }
                     sContent += "\n";
                 }
-                return sContent.Replace("&nbsp;", "").ToString();
+                return sContent.Replace("&nbsp;", "");
             }
             catch (Exception)
             {
