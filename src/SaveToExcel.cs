@@ -99,8 +99,8 @@ namespace ToExcel
                 dg.AllowSorting = false;
                 dg.AllowPaging = false;
                 StringWriter sw = new StringWriter();
-                HtmlTextWriter inthtml = new HtmlTextWriter(sw);
-                dg.RenderControl(inthtml);//显示为table(html格式)
+                HtmlTextWriter htmlWriter = new HtmlTextWriter(sw);
+                dg.RenderControl(htmlWriter);//显示为table(html格式)
                 // Removing the "&nbsp;" placeholders keeps literal entity text out of empty cells.
                 return sw.ToString().Replace("&nbsp;", "");
             }
